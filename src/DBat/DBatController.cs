@@ -20,7 +20,6 @@ using XRite.Utility.Database;
 using XRite.Utility.DB;
 using XRite.Utility.PercentComplete;
 using Cursors=System.Windows.Forms.Cursors;
-using ProgressChangedArgs=XRite.Utility.DB.ProgressChangedArgs;
 using SqlServerService=XRite.Utility.DB.SqlServerService;
 using XRite.DataTransfer;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using AlraLio.Utility;
+using XRite.Utility;
 
 namespace DBat
 {

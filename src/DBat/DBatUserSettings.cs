@@ -1,6 +1,6 @@
 using System;
 
-using AlraLio.Utility.IniFile;
+using XRite.Utility.IniFile;
 
 namespace DBat
 {

@@ -2,13 +2,11 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
-using AlraLio.Utility.DB;
-using AlraLio.Utility;
-using AlraLio.UI;
+using XRite.Utility.DB;
+using XRite.Utility;
 using PercentComplete.UI;
-using AlraLio.Localization;
-using AlraLio.Help;
-using ImportExport;
+using XRite.Localization;
+using XRite.Help;
 
 namespace DBat
 {
@@ -104,7 +102,7 @@ namespace DBat
             this.m_btnRefreshUsers = new System.Windows.Forms.Button();
             this.m_btnHelp = new System.Windows.Forms.Button();
             this.m_btnArchive = new System.Windows.Forms.Button();
-            this.m_controlBox = new ImportExport.UserControllManageJobs();
+            this.m_controlBox = new UserControllManageJobs();
             this.m_userControlPercentComplete = new PercentComplete.UI.UserControlPercentComplete();
             this.m_pnlMsSql.SuspendLayout();
             this.m_pnlServer.SuspendLayout();

@@ -1,9 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ATSIICore.Database.Connection;
 using PercentComplete.UI;
-using AlraLio.Utility.DB;
+using XRite.Utility.DB;
 
 namespace DBat
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Data;
-using XRite.Logger;
 
 using ATSIICore.Database;
 using ATSIICore.Jobs;
 using ATSIICore.JobList;
-using ImportExport;
 using ATSIICore;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;

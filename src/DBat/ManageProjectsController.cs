@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
-using XRite.Logger;
 
 using ATSIICore.Database;
 using ATSIICore.Jobs;
 using ATSIICore.JobList;
-using ImportExport;
 using ATSIICore;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using AlraLio.Help;
-using AlraLio.Localization;
+using XRite.Help;
+using XRite.Localization;
 
 namespace DBat
 {
@@ -368,7 +368,7 @@ namespace DBat
 
         public void EnableParent()
         {
-            AlraLio.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
+            XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
 
                 this.Parent.Enabled = true;
                 this.Enabled = true;
@@ -387,7 +387,7 @@ namespace DBat
 
         public void ReloadProjects(string[] arrProjectNames, string strProjectToSelect)
         {
-            AlraLio.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
+            XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
 
                 m_lbProjects.SelectedIndexChanged -= ProjectsChanged;
 
@@ -402,7 +402,7 @@ namespace DBat
 
         public void ReloadJobs(string[] arrJobNames)
         {
-            AlraLio.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
+            XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
 
                 this.m_lbJobs.SelectedIndexChanged -= JobsChanged;
 
@@ -415,7 +415,7 @@ namespace DBat
 
         public void ClearJobs()
         {
-            AlraLio.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
+            XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
 
                 m_lbJobs.DataSource = null;
 
@@ -430,10 +430,10 @@ namespace DBat
 
 		private void HandleDeleteProject(object sender, System.EventArgs e)
 		{
-            AlraLio.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
+            XRite.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
                     DeleteProjects 
                     , "DeleteProjects" 
-                    , AlraLio.Localization.CultureManager.Culture);                        
+                    , XRite.Localization.CultureManager.Culture);                        
         }
 
 		private void DeleteProjects()
@@ -493,26 +493,26 @@ namespace DBat
 
 		private void HandleDeleteJobs(object sender, System.EventArgs e)
 		{
-            AlraLio.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
+            XRite.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
                     Delete
                     , "Delete" 
-                    , AlraLio.Localization.CultureManager.Culture);
+                    , XRite.Localization.CultureManager.Culture);
         }
 
         private void HandleExport(object sender, System.EventArgs e)
         {
-            AlraLio.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
+            XRite.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
                 Export
                 , "Export"
-                , AlraLio.Localization.CultureManager.Culture);
+                , XRite.Localization.CultureManager.Culture);
         }
 
         private void HandleImport(object sender, System.EventArgs e)
         {
-                    AlraLio.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
+                    XRite.Utility.Threading.ThreadUtilityLocalCulture.CreateAndStartThread(
                         Import
                         , "Import"
-                        , AlraLio.Localization.CultureManager.Culture);
+                        , XRite.Localization.CultureManager.Culture);
             }
 
         private void Export()
@@ -636,7 +636,7 @@ namespace DBat
         public void SetJobControlsEnabled(bool bEnabled)
         {
 
-            AlraLio.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
+            XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() {
 
                 if (this.m_lblCurrentJobs.Enabled != bEnabled)
                 {

@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.DirectoryServices;
 using System.Collections;
-using AlraLio.Utility.PercentComplete;
-using AlraLio.Utility.DB;
+using XRite.Utility.PercentComplete;
+using XRite.Utility.DB;
 
 
 namespace DatabaseAdmin

@@ -1,8 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using AlraLio.Help;
-using AlraLio.Utility;
+using XRite.Help;
+using XRite.Utility;
 using ATSIICore.Database.AutoArchive;
 
 namespace DBat.AutoArchive
@@ -377,13 +377,13 @@ namespace DBat.AutoArchive
         private EAutoArchiveMode GetAutoArchiveMode()
         {
             if (m_rdoAutoArchiveOff.Checked)
-                return EAutoArchiveMode.eOff;
+                return EAutoArchiveMode.AutoArchiveOff;
 
             if (m_rdoAutoArchiveOn.Checked)
-                return EAutoArchiveMode.eOn;
+                return EAutoArchiveMode.AutoArchive;
 
             if (m_rdoAutoArchiveOnOptimizeSheets.Checked)
-                return EAutoArchiveMode.eOnAndDeleteSheets;
+                return EAutoArchiveMode.AutoArchiveAndDeleteSheets;
 
             // Reached only if no radio button is checked, for example after code clears all three.
             throw new Exception("Invalid radio button state.");
@@ -397,15 +397,15 @@ namespace DBat.AutoArchive
         {
             switch (autoArchiveMode)
             {
-                case EAutoArchiveMode.eOff:
+                case EAutoArchiveMode.AutoArchiveOff:
                     m_rdoAutoArchiveOff.Checked = true;
                     break;
 
-                case EAutoArchiveMode.eOn:
+                case EAutoArchiveMode.AutoArchive:
                     m_rdoAutoArchiveOn.Checked = true;
                     break;
 
-                case EAutoArchiveMode.eOnAndDeleteSheets:
+                case EAutoArchiveMode.AutoArchiveAndDeleteSheets:
                     m_rdoAutoArchiveOnOptimizeSheets.Checked = true;
                     break;
 

@@ -2,9 +2,8 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using AlraLio.Localization;
-using ImportExport;
-using AlraLio.Utility;
+using XRite.Localization;
+using XRite.Utility;
 
 
 namespace PercentComplete.UI
