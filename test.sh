@@ -9,6 +9,7 @@ dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 1433 --data "$data
 server=$!
 trap 'kill $server 2>/dev/null; rm -rf "$data"' EXIT
 for i in $(seq 1 100); do grep -q listening "$data/server.log" && break; sleep 0.2; done
+kill -0 $server 2>/dev/null || { cat "$data/server.log"; echo "0 passed, 1 failed"; exit 1; }
 xvfb-run -a -s "-screen 0 1280x1024x24" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
     tests/DBat.Tests/bin/Debug/net48/DBat.Tests.dll -parallel none "$@" | tee "$data/tests.log"
 rc=${PIPESTATUS[0]}
