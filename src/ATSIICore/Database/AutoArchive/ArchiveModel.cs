@@ -18,10 +18,7 @@ namespace ATSIICore.Database.AutoArchive
     {
         #region Constants
 
-        /// <summary>
-        /// The program ships its SQL scripts in the ATSIICore folder beside it.
-        /// </summary>
-        private static readonly string AUTO_ARCHIVE_EXECUTE_SCRIPT = Path.Combine("ATSIICore", "AutoArchiveExecute.sql");
+        private const string AUTO_ARCHIVE_EXECUTE_SCRIPT = "AutoArchiveExecute.sql";
         private const int ARCHIVING_LOGIC_VERSION = 2;
         private const string NEVER_ARCHIVED = "Never";
 
@@ -177,27 +174,19 @@ namespace ATSIICore.Database.AutoArchive
 
         /// <summary>
         /// Backs the database up to strArchiveFullPath, deletes the sheets older than the months
-        /// given and records the archive date, with the in-progress flag set meanwhile.
+        /// given and records the archive date.
         /// </summary>
         public void RunManualArchive(string strArchiveFullPath, int iDeleteSheetAgeMonths)
         {
             Execute(connection =>
             {
-                ExecuteNonQuery(connection, "UPDATE ArchiveOptions SET IsInProgress = 1");
-                try
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(strArchiveFullPath));
-                    ExecuteNonQuery(connection, "BACKUP DATABASE " + QuoteName(connection.Database) + " TO DISK = @path WITH INIT",
-                                    new SqlParameter("@path", strArchiveFullPath));
-                    ExecuteNonQuery(connection, "DELETE FROM Sheets WHERE SheetDate < @date",
-                                    new SqlParameter("@date", DateTime.Now.AddMonths(-iDeleteSheetAgeMonths)));
-                    ExecuteNonQuery(connection, "UPDATE ArchiveOptions SET LastArchiveDateTime = @now",
-                                    new SqlParameter("@now", DateTime.Now));
-                }
-                finally
-                {
-                    ExecuteNonQuery(connection, "UPDATE ArchiveOptions SET IsInProgress = 0");
-                }
+                Directory.CreateDirectory(Path.GetDirectoryName(strArchiveFullPath));
+                ExecuteNonQuery(connection, "BACKUP DATABASE " + QuoteName(connection.Database) + " TO DISK = @path WITH INIT",
+                                new SqlParameter("@path", strArchiveFullPath));
+                ExecuteNonQuery(connection, "DELETE FROM Sheets WHERE SheetDate < @date",
+                                new SqlParameter("@date", DateTime.Now.AddMonths(-iDeleteSheetAgeMonths)));
+                ExecuteNonQuery(connection, "UPDATE ArchiveOptions SET LastArchiveDateTime = @now",
+                                new SqlParameter("@now", DateTime.Now));
             });
         }
 

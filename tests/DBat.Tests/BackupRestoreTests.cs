@@ -1,0 +1,71 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DBat.Tests
+{
+	public class BackupRestoreTests
+	{
+		private const string BACKUP = "DBatTestsBackup.bak";
+
+		[Fact]
+		public void BackupThenRestoreBringsBackADeletedJob()
+		{
+			using (var app = new TestApp())
+			{
+				string strPath = Path.Combine(app.m_strBackupDirectory, BACKUP);
+				try
+				{
+					app.ScanAndConnect();
+					app.Find<ComboBox>("m_cbBackupFile").Text = BACKUP;
+					app.Click("m_btnBackup");
+
+					Assert.Empty(app.m_shower.m_errors);
+					Assert.True(File.Exists(strPath));
+					Assert.Contains(BACKUP, app.Find<ComboBox>("m_cbBackupFile").Items.Cast<object>().Select(o => o.ToString()));
+
+					app.m_shower.m_bPopupYesNoMessageBox = true;
+					app.m_shower.m_messages.Clear();
+					app.Click("m_btnBackup");
+					Assert.Contains("already exists", app.m_shower.m_messages.First());
+
+					TestDatabase.Scalar("DELETE FROM Sheets WHERE JobID = @p0", 2);
+					TestDatabase.Scalar("DELETE FROM Jobs WHERE JobID = @p0", 2);
+					app.Find<ComboBox>("m_cbBackupFile").Text = BACKUP;
+					//X
+
+					Assert.Empty(app.m_shower.m_errors);
+					app.SelectProject("Packaging");
+					Assert.Equal(new[] { "Cereal Box", "Soap Wrapper" }, app.Items("m_lbJobs"));
+				}
+				finally
+				{
+					File.Delete(strPath);
+				}
+			}
+		}
+
+		[Theory]
+		[InlineData("m_btnBackup", "a.b.bak", "has multiple .'s")]
+		[InlineData("m_btnBackup", "x.txt", "must end with [.bak]")]
+		[InlineData("m_btnBackup", "", "cannot be empty")]
+		[InlineData("m_btnBackup", "dir/x.bak", "must not have single or multiple [\\] or [/]")]
+		[InlineData("m_btnRestore", "x.txt", "must end with [.bak]")]
+		[InlineData("m_btnBackup", "DefaultDatabase.bak", "is protected")]
+		[InlineData("m_btnRestore", "DBatTestsMissing.bak", "File does not exist")]
+		public void RefusedBackupFileNamesSayWhy(string strButton, string strFileName, string strMessage)
+		{
+			using (var app = new TestApp())
+			{
+				app.ScanAndConnect();
+				app.m_shower.m_messages.Clear();
+				app.m_shower.m_bPopupYesNoMessageBox = true;
+				app.Find<ComboBox>("m_cbBackupFile").Text = strFileName;
+				app.Click(strButton);
+
+				Assert.Contains(strMessage, Assert.Single(app.m_shower.m_errors.Concat(app.m_shower.m_messages)));
+			}
+		}
+	}
+}
