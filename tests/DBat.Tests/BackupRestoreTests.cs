@@ -32,11 +32,14 @@ namespace DBat.Tests
 
 					TestDatabase.Scalar("DELETE FROM Sheets WHERE JobID = @p0", 2);
 					TestDatabase.Scalar("DELETE FROM Jobs WHERE JobID = @p0", 2);
+					app.Click("m_btnRefreshProject");
+					app.SelectProject("Packaging");
+					Assert.Equal(new[] { "Cereal Box" }, app.Items("m_lbJobs"));
+
 					app.Find<ComboBox>("m_cbBackupFile").Text = BACKUP;
-					//X
+					app.Click("m_btnRestore");
 
 					Assert.Empty(app.m_shower.m_errors);
-					app.SelectProject("Packaging");
 					Assert.Equal(new[] { "Cereal Box", "Soap Wrapper" }, app.Items("m_lbJobs"));
 				}
 				finally

@@ -104,8 +104,8 @@ namespace DBat.Tests
 		public void SelectProject(string strProject)
 		{
 			ListBox projects = Find<ListBox>("m_lbProjects");
-			projects.ClearSelected();
-			projects.SelectedItem = strProject;
+			projects.SelectedIndex = -1;
+			projects.SetSelected(projects.Items.IndexOf(strProject), true);
 			Application.DoEvents();
 		}
 

@@ -27,7 +27,7 @@ namespace XRite.Help.UI
 		}
 
 		/// <summary>
-		/// Shows the page's text, head and tags stripped, in a non-modal window titled with the topic; a page
+		/// Shows the page's text (its title among it), tags stripped, in a non-modal window titled with the topic; a page
 		/// that can't be read shows the error instead.
 		/// </summary>
 		public void DisplayHelpDialog()
@@ -35,7 +35,7 @@ namespace XRite.Help.UI
 			string strText;
 			try
 			{
-				strText = WebUtility.HtmlDecode(Regex.Replace(File.ReadAllText(m_strHelpFile), "(?is)<head.*?</head>|<[^>]*>", "")).Trim();
+				strText = WebUtility.HtmlDecode(Regex.Replace(File.ReadAllText(m_strHelpFile), "<[^>]*>", "")).Trim();
 			}
 			catch (IOException e)
 			{

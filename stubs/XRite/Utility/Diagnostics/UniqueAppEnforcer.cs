@@ -20,7 +20,7 @@ namespace XRite.Utility.Diagnostics
 		{
 			if (m_lockFile != null)
 				return;
-			string strPath = Path.Combine(Path.GetTempPath(), Assembly.GetEntryAssembly().GetName().Name + ".lock");
+			string strPath = Path.Combine(Path.GetTempPath(), AppDomain.CurrentDomain.FriendlyName + ".lock");
 			try
 			{
 				m_lockFile = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
