@@ -5,15 +5,16 @@ using System.Data.SqlClient;
 namespace ATSIICore.JobList
 {
     /// <summary>
-    /// The projects and their job names as last loaded from the database. The caller opens the
-    /// connection before ReloadProjectsAndJobNames and GetJobIDForJobName; the other members
-    /// answer from what was loaded.
+    /// The projects, their job names and job ids as last loaded from the database. The caller
+    /// opens the connection before ReloadProjectsAndJobNames; the other members answer from what
+    /// was loaded.
     /// </summary>
     public class JobListFromDB
     {
         private readonly SqlConnection m_connection;
         private string[] m_arrProjects = new string[0];
         private readonly Dictionary<string, List<string>> m_jobNamesByProject = new Dictionary<string, List<string>>();
+        private readonly Dictionary<string, int> m_jobIDs = new Dictionary<string, int>();
 
         public JobListFromDB(SqlConnection connection)
         {
@@ -34,7 +35,8 @@ namespace ATSIICore.JobList
         {
             var projects = new List<string>();
             m_jobNamesByProject.Clear();
-            using (SqlCommand command = new SqlCommand("SELECT ProjectName, JobName FROM Jobs ORDER BY ProjectName, JobName", m_connection))
+            m_jobIDs.Clear();
+            using (SqlCommand command = new SqlCommand("SELECT ProjectName, JobName, JobID FROM Jobs ORDER BY ProjectName, JobName", m_connection))
             using (SqlDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
@@ -46,6 +48,7 @@ namespace ATSIICore.JobList
                         m_jobNamesByProject.Add(strProject, new List<string>());
                     }
                     m_jobNamesByProject[strProject].Add(reader.GetString(1));
+                    m_jobIDs.Add(strProject + "\0" + reader.GetString(1), reader.GetInt32(2));
                 }
             }
             m_arrProjects = projects.ToArray();
@@ -68,17 +71,12 @@ namespace ATSIICore.JobList
 
         public virtual int GetJobIDForJobName(string strJobName, string strProject)
         {
-            using (SqlCommand command = new SqlCommand("SELECT JobID FROM Jobs WHERE ProjectName = @project AND JobName = @job", m_connection))
+            int iJobID;
+            if (!m_jobIDs.TryGetValue(strProject + "\0" + strJobName, out iJobID))
             {
-                command.Parameters.AddWithValue("@project", strProject);
-                command.Parameters.AddWithValue("@job", strJobName);
-                object jobID = command.ExecuteScalar();
-                if (jobID == null)
-                {
-                    throw new ApplicationException(String.Format("Job [{0}] - [{1}] does not exist.", strProject, strJobName));
-                }
-                return (int)jobID;
+                throw new ApplicationException(String.Format("Job [{0}] - [{1}] does not exist.", strProject, strJobName));
             }
+            return iJobID;
         }
     }
 }
