@@ -47,11 +47,13 @@ namespace DBat.Tests
 		public void SettingsAreReadBackAfterARestartAndDefaultWhenAbsent()
 		{
 			var factory = new INIFileFactory(new FileLocationHelper(false, EApplicationType.ATSII, false));
-			new DBatUserSettings(factory).SetServerName("server-" + Guid.NewGuid());
+			string strServerName = new DBatUserSettings(factory).GetServerName();
+			new DBatUserSettings(factory).SetServerName("server-read-back");
 
 			var restarted = new DBatUserSettings(new INIFileFactory(new FileLocationHelper(false, EApplicationType.ATSII, false)));
-			Assert.StartsWith("server-", restarted.GetServerName());
+			Assert.Equal("server-read-back", restarted.GetServerName());
 			Assert.Equal(DBatUserSettings.Defaults.DATABASENAMEDEFAULT, restarted.GetDatabaseName());
+			restarted.SetServerName(strServerName ?? "");
 		}
 
 		[Fact]

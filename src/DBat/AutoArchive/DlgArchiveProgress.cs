@@ -16,6 +16,8 @@ namespace DBat.AutoArchive
         private System.Windows.Forms.ProgressBar m_pbArchiveProgress;
         private System.Windows.Forms.Timer progressTimer;
         private System.ComponentModel.IContainer components;
+        // The result set before an early HideWindow, which a window not shown yet can't act on.
+        private volatile int m_iHiddenResult;
         
 		public DlgArchiveProgress()
 		{
@@ -165,7 +167,9 @@ namespace DBat.AutoArchive
 
 		public void HideWindow()
 		{
-			// Run on the form's creating thread so the archiving thread may call this.
+			// Run on the form's creating thread so the archiving thread may call this. When the
+			// work ends before the window is shown, Load closes it with the result kept here.
+			m_iHiddenResult = (int)DialogResult;
 			this.ExecuteOnCreateThread( () =>
 			{
 				this.Hide();
@@ -187,6 +191,8 @@ namespace DBat.AutoArchive
 		private void DlgArchiveProgress_Load(object sender, System.EventArgs e)
 		{
 			progressTimer.Start();
+			if( m_iHiddenResult != (int)DialogResult.None )
+				BeginInvoke( new MethodInvoker( () => DialogResult = (DialogResult)m_iHiddenResult ) );
 		}
 
 		#endregion
