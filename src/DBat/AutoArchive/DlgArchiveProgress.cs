@@ -167,13 +167,12 @@ namespace DBat.AutoArchive
 
 		public void HideWindow()
 		{
-			// Run on the form's creating thread so the archiving thread may call this. When the
-			// work ends before the window is shown, Load closes it with the result kept here.
+			// Posted to the form's creating thread, without waiting, so the archiving thread may
+			// call this while that thread waits for it to end. When the work ends before the
+			// window is shown, Load closes it with the result kept here.
 			m_iHiddenResult = (int)DialogResult;
-			this.ExecuteOnCreateThread( () =>
-			{
-				this.Hide();
-			});
+			if( IsHandleCreated )
+				BeginInvoke( new MethodInvoker( Hide ) );
 		}
 
 		public void SetArchiveFullPath( string strArchivePathAndFile )
