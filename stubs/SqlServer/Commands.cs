@@ -1,3 +1,5 @@
+// Part of the SQL Server stand-in (see Program.cs): the SQL commands, turned into SQLite ones and
+// handed on to SQLite, with the server's own statements (logins, backup, restore) done here.
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;

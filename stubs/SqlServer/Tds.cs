@@ -1,3 +1,5 @@
+// Part of the SQL Server stand-in (see Program.cs): the TDS side, which reads the client's packets
+// (pre-login, login, SQL batches, RPC calls) and writes the server's tokens and rows back.
 using System.Buffers.Binary;
 using System.Globalization;
 using System.Net.Sockets;
