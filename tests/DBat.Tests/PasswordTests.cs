@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using System.Linq;
 using System.Windows.Forms;
 using ATSIICore.Password;
 using DBat.Password;
@@ -136,39 +135,6 @@ namespace DBat.Tests
 				Dialogs.Click(enter, "m_btnChangePwd");
 				thenOnEnter();
 			}));
-		}
-	}
-
-	/// <summary>
-	/// Drives modal dialogs: a timer, started before the call that shows the dialog, ticks inside
-	/// its modal loop and hands the dialog over once it is shown (used by ArchiveTests too).
-	/// </summary>
-	internal static class Dialogs
-	{
-		public static Timer When<T>(Action<T> act) where T : Form
-		{
-			var timer = new Timer { Interval = 50 };
-			timer.Tick += delegate
-			{
-				T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-				if (dialog != null)
-				{
-					timer.Stop();
-					act(dialog);
-				}
-			};
-			timer.Start();
-			return timer;
-		}
-
-		public static T Find<T>(Control parent, string strName) where T : Control
-		{
-			return (T)parent.Controls.Find(strName, true).Single();
-		}
-
-		public static void Click(Control parent, string strButton)
-		{
-			Find<Button>(parent, strButton).PerformClick();
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace DBat.Tests
 
 		public T Find<T>(string strName) where T : Control
 		{
-			return (T)m_form.Controls.Find(strName, true).Single();
+			return Dialogs.Find<T>(m_form, strName);
 		}
 
 		/// <summary>
@@ -226,6 +226,39 @@ namespace DBat.Tests
 		public override void PopupMessageBox(string strMessage, string strTitle)
 		{
 			m_messages.Add(strMessage);
+		}
+	}
+
+	/// <summary>
+	/// Drives modal dialogs: a timer, started before the call that shows the dialog, ticks inside
+	/// its modal loop and hands the dialog over once it is shown.
+	/// </summary>
+	internal static class Dialogs
+	{
+		public static Timer When<T>(Action<T> act) where T : Form
+		{
+			var timer = new Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				if (dialog != null)
+				{
+					timer.Stop();
+					act(dialog);
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		public static T Find<T>(Control parent, string strName) where T : Control
+		{
+			return (T)parent.Controls.Find(strName, true).Single();
+		}
+
+		public static void Click(Control parent, string strButton)
+		{
+			Find<Button>(parent, strButton).PerformClick();
 		}
 	}
 }
