@@ -66,12 +66,18 @@ namespace DBat.Tests
 			Assert.Equal(new object[] { EAutoArchiveMode.AutoArchive, 3, 6, next, m_strFolder, "Never" }, new object[] { view.AutoArchiveMode,
 				view.CheckMonthlyFrequency, view.DeleteSheetAgeMonths, view.NextArchiveCheckDateTime, view.ArchivePath, Find("m_txtLastArchiveDate").Text });
 			Assert.Equal(new[] { true, false }, Panels());
+			// Each switch tells the presenter of the option selected, not of the one left.
+			var selected = new System.Collections.Generic.List<string>();
+			view.eAutoArchiveOffSelected += () => selected.Add("off");
+			view.eAutoArchiveSelected += () => selected.Add("on");
+			view.eAutoArchiveAndDeleteSheetsSelected += () => selected.Add("delete");
 			Check("m_rdoAutoArchiveOnOptimizeSheets");
 			Assert.Equal(new[] { true, true }, Panels());
 			Check("m_rdoAutoArchiveOff");
 			Assert.Equal(new[] { false, false }, Panels());
 			Check("m_rdoAutoArchiveOn");
 			Assert.Equal(new[] { true, false }, Panels());
+			Assert.Equal(new[] { "delete", "off", "on" }, selected);
 		}
 
 		[Fact]

@@ -467,11 +467,12 @@ namespace DBat.AutoArchive
 
         /// <summary>
         /// CheckedChanged fires for the button being unchecked as well as the one being checked, so
-        /// this event can arrive when Off was just deselected.
+        /// the event is raised only when Off is the one now checked.
         /// </summary>
         private void m_rdoAutoArchiveOff_CheckedChanged(object sender, System.EventArgs e)
         {
-            FireAutoArchiveOffSelected();
+            if (m_rdoAutoArchiveOff.Checked)
+                FireAutoArchiveOffSelected();
         }
 
         protected void FireAutoArchiveOffSelected()
@@ -481,11 +482,12 @@ namespace DBat.AutoArchive
         }
 
         /// <summary>
-        /// Fires on both check and uncheck of this button, like the Off handler.
+        /// Raised only when this button is the one now checked, like the Off handler.
         /// </summary>
         private void m_rdoAutoArchiveOn_CheckedChanged(object sender, System.EventArgs e)
         {
-            FireAutoArchiveSelected();
+            if (m_rdoAutoArchiveOn.Checked)
+                FireAutoArchiveSelected();
         }
 
         protected void FireAutoArchiveSelected()
@@ -495,11 +497,12 @@ namespace DBat.AutoArchive
         }
 
         /// <summary>
-        /// Fires on both check and uncheck; this button starts checked from the designer.
+        /// Raised only when this button is the one now checked; it starts checked from the designer.
         /// </summary>
         private void m_rdoAutoArchiveOnOptimizeSheets_CheckedChanged(object sender, System.EventArgs e)
         {
-            FireAutoArchiveAndOptimizeSheetsSelected();
+            if (m_rdoAutoArchiveOnOptimizeSheets.Checked)
+                FireAutoArchiveAndOptimizeSheetsSelected();
         }
 
         protected void FireAutoArchiveAndOptimizeSheetsSelected()
