@@ -527,6 +527,11 @@ namespace DBat
             {
                 m_shower.PopupErrorMessageBox(e);
             }
+            // A failed or refused sign-in leaves no job connection open.
+            if (!bSucceeded)
+            {
+                CloseATSIIConnection();
+            }
             return bSucceeded;
         }
 
@@ -623,14 +628,17 @@ namespace DBat
             if (verifyCreate)
             {//check to see if file is valid on file system
                 // A probe file is created and deleted in the backup directory to prove the name is
-                // usable there. Only ArgumentException is rewrapped; IO and permission errors
-                // propagate unchanged.
+                // usable there; an existing file already proves it and is left untouched. Only
+                // ArgumentException is rewrapped; IO and permission errors propagate unchanged.
                 try
                 {
                     string strFullPath = Path.Combine(
                         _strBackupDir, strRemoteFileName);
-                    File.Create(strFullPath).Close();
-                    File.Delete(strFullPath);
+                    if (!File.Exists(strFullPath))
+                    {
+                        File.Create(strFullPath).Close();
+                        File.Delete(strFullPath);
+                    }
                 }
                 catch (ArgumentException)
                 {
@@ -674,8 +682,10 @@ namespace DBat
         /// <exception cref="ArgumentException"></exception>
         private void Backup(string strRemoteFileName)
         {
-            // The protected-name check uses the untrimmed, case-sensitive name, so "
-            // DefaultDatabase.bak" or "defaultdatabase.bak" are not blocked here.
+            // The name is trimmed once here, so the protected-name check, the existence check, the
+            // backup and the saved setting all see the same name. The check is case-sensitive, so
+            // "defaultdatabase.bak" is not blocked here.
+            strRemoteFileName = strRemoteFileName.Trim();
             if ("DefaultDatabase.bak".Equals(strRemoteFileName))
             {
                 m_shower.PopupMessageBox(
@@ -711,8 +721,6 @@ namespace DBat
 
                 if (bOverWriteOrDoesntExist)
                 {
-                    // The backup still uses strFullPath built from the untrimmed name; only the
-                    // saved setting and the selection use the trimmed value.
                     strRemoteFileName = ValidateAndTrimRemoteFileName(strRemoteFileName, true);
 
                     m_sqlServerModel.Backup(m_strDatabaseName,

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using XRite.Utility.Database;
+using XRite.Utility.PercentComplete;
 using Xunit;
 
 namespace DBat.Tests
@@ -49,6 +51,30 @@ namespace DBat.Tests
 			}
 		}
 
+		[Fact]
+		public void AnOverwriteWhoseBackupFailsKeepsTheOldFile()
+		{
+			using (var app = new TestApp(pcModel => new FailingBackupServer(pcModel)))
+			{
+				string strPath = Path.Combine(app.m_strBackupDirectory, BACKUP);
+				try
+				{
+					app.ScanAndConnect();
+					File.WriteAllBytes(strPath, new byte[] { 1, 2, 3 });
+					app.m_shower.m_bPopupYesNoMessageBox = true;
+					app.Find<ComboBox>("m_cbBackupFile").Text = BACKUP;
+					app.Click("m_btnBackup");
+
+					Assert.Equal(FailingBackupServer.DISK_FULL, Assert.Single(app.m_shower.m_errors));
+					Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(strPath));
+				}
+				finally
+				{
+					File.Delete(strPath);
+				}
+			}
+		}
+
 		[Theory]
 		[InlineData("m_btnBackup", "a.b.bak", "has multiple .'s")]
 		[InlineData("m_btnBackup", "x.txt", "must end with [.bak]")]
@@ -68,6 +94,23 @@ namespace DBat.Tests
 				app.Click(strButton);
 
 				Assert.Contains(strMessage, Assert.Single(app.m_shower.m_errors.Concat(app.m_shower.m_messages)));
+			}
+		}
+
+		/// <summary>
+		/// The SQL Server as it is when its disk is full: every backup fails.
+		/// </summary>
+		private class FailingBackupServer : SMOServer
+		{
+			public const string DISK_FULL = "There is not enough space on the disk.";
+
+			public FailingBackupServer(PercentCompleteModel pcModel) : base(pcModel)
+			{
+			}
+
+			public override void Backup(string strDatabaseName, string strFullPath)
+			{
+				throw new IOException(DISK_FULL);
 			}
 		}
 	}

@@ -34,7 +34,7 @@ namespace DBat.Tests
 		public readonly string m_strBackupDirectory;
 		public readonly List<string> m_progress = new List<string>();
 
-		public TestApp()
+		public TestApp(Func<PercentCompleteModel, SMOServer> createSqlServerModel = null)
 		{
 			TestDatabase.Reset();
 			var applicationType = new ATSIICore.ApplicationTypeModel().ApplicationType;
@@ -48,7 +48,7 @@ namespace DBat.Tests
 			m_shower = new TestShower(m_form);
 			m_pcModel = new PercentCompleteModel();
 			m_pcModel.ePercentCompleteChanged += (strInformation, iPercent) => m_progress.Add(strInformation);
-			var sqlServerModel = new SMOServer(m_pcModel);
+			var sqlServerModel = createSqlServerModel == null ? new SMOServer(m_pcModel) : createSqlServerModel(m_pcModel);
 			var serverInfo = new ServerInformation(m_pcModel);
 			ATSIICore.ATSIIAppsHelper.UpdateApplicationMode(applicationType);
 			var helpEvent = ATSIICore.Help.HelpHelper.CreateHelpEvent(typeof(DBatMain), m_form, @"DAT.htm");

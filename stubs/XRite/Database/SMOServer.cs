@@ -166,7 +166,7 @@ namespace XRite.Utility.Database
         #endregion
 
         #region Backup and restore
-        public void Backup(string strDatabaseName, string strFullPath)
+        public virtual void Backup(string strDatabaseName, string strFullPath)
         {
             m_percentCompleteModel.UpdateCompleteState("0 percent backed up", 0);
             using (SqlConnection connection = OpenConnection("master"))
