@@ -520,7 +520,7 @@ namespace DBat
             this.OnDisableForm();
             try
             {
-                this.Parent.Enabled = false;
+                XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() { this.Parent.Enabled = false; });
                 if (eExportJobs != null)
                     eExportJobs();
             }
@@ -535,7 +535,7 @@ namespace DBat
             this.OnDisableForm();
             try
             {
-                this.Parent.Enabled = false;
+                XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() { this.Parent.Enabled = false; });
                 if (eImportJobs != null)
                     eImportJobs();
             }
@@ -550,7 +550,7 @@ namespace DBat
             this.OnDisableForm();
             try
             {
-                this.Enabled = false;
+                XRite.Utility.SynchronizedInvokeHelper.ExecuteOnCreateThread(this, delegate() { this.Enabled = false; });
                 if (eDeleteJobs != null)
                     eDeleteJobs();
             }

@@ -49,10 +49,12 @@ namespace DBat.Tests
 			{
 				var progress = new List<string>();
 				app.Find<Label>("m_lblProgress").TextChanged += (sender, e) => progress.Add(((Label)sender).Text);
+				List<bool> offThread = OffThreadEnabledChanges(app);
 				app.m_shower.m_bPopupYesNoMessageBox = true;
 				app.Click("m_btnDeleteJobs");
 
 				Assert.Empty(app.m_shower.m_errors);
+				Assert.Empty(offThread);
 				Assert.Equal(new[] { "Packaging - Cereal Box" }, app.m_shower.m_PopupYesNoMessageBox_arrJobDesc);
 				Assert.Contains("Deleting job Cereal Box", progress);
 				Assert.Equal(new[] { "Soap Wrapper" }, app.Items("m_lbJobs"));
@@ -176,6 +178,18 @@ namespace DBat.Tests
 			}
 			Application.DoEvents();
 			return app;
+		}
+
+		/// <summary>
+		/// The Enabled values that the jobs control took on a thread other than the window's: the
+		/// delete button runs its work on a thread of its own.
+		/// </summary>
+		private static List<bool> OffThreadEnabledChanges(TestApp app)
+		{
+			var changes = new List<bool>();
+			Control jobs = app.Find<Control>("m_controlBox");
+			jobs.EnabledChanged += (sender, e) => { if (jobs.InvokeRequired) changes.Add(jobs.Enabled); };
+			return changes;
 		}
 
 		private static int Count(string strSql)
