@@ -87,7 +87,7 @@ namespace DBat
 
 		public virtual bool PopupYesNoMessageBox( String[] alStrMessage, String strTitle )
 		{
-			// The dialog is built on the calling thread and only shown on the parent's thread.
+			// The dialog is built on the calling thread and only shown and disposed on the parent's thread.
 			DlgYesNoWithAList dlg = new DlgYesNoWithAList();
 			dlg.Text = strTitle;
 			dlg.AddItems = alStrMessage;
@@ -96,6 +96,7 @@ namespace DBat
 			SynchronizedInvokeHelper.ExecuteOnCreateThread( m_parent, delegate()
 			{
 				result = dlg.ShowDialog( m_parent );
+				dlg.Dispose();
 			});
 
 			return ( result == DialogResult.Yes );

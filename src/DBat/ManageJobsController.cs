@@ -169,19 +169,22 @@ namespace DBat
             if (!IsJobDeleteOK(strProjectName, arrStrJobNames)) return;
 
             Cursor cursor = m_shower.Cursor;
+            bool bStarted = false;
             try
             {
                 m_shower.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                // The end event and cursor restore run in finally even when the start event
-                // refuses the deletion.
-                if (OnStartEvent())
+                // The cursor is restored in finally even when the start event refuses the
+                // deletion; the end event is raised only after a start that was granted.
+                bStarted = OnStartEvent();
+                if (bStarted)
                 {
                     DeleteJobs(strProjectName, arrStrJobNames);
                 }
             }
             finally
             {
-                OnEndEvent();
+                if (bStarted)
+                    OnEndEvent();
                 m_shower.Cursor = cursor;
             }
         }

@@ -49,8 +49,8 @@ namespace DBat
         {
             try
             {
-                // Any new selection clears the job list first; jobs are reloaded only when exactly
-                // one project is selected.
+                // Any new selection clears the job list first; jobs are reloaded, and the job
+                // controls enabled, only when exactly one project is selected.
                 m_model.SelectedProjectIndices = selectedIndices;
                 m_strLastSelectedProject = "";
 
@@ -64,7 +64,7 @@ namespace DBat
                     if (ReloadJobsEvent != null)
                         ReloadJobsEvent(m_jobListFromDB.GetJobNamesForProject(m_strLastSelectedProject));
                 }
-                else if (iSelected > 1)
+                else
                 {
                     m_manageProjectsView.SetJobControlsEnabled(false);
                 }
@@ -132,18 +132,21 @@ namespace DBat
             if (!IsProjectsDeleteOK(arrProjects)) return;
 
             Cursor cursor = m_shower.Cursor;
+            bool bStarted = false;
             try
             {
                 m_shower.Cursor = System.Windows.Forms.Cursors.WaitCursor;
                 
-                if (OnStartEvent())
+                bStarted = OnStartEvent();
+                if (bStarted)
                 {
                     DeleteProjects(arrProjects);
                 }
             }
             finally
             {
-                OnEndEvent();
+                if (bStarted)
+                    OnEndEvent();
                 m_shower.Cursor = cursor;
             }
         }

@@ -34,6 +34,10 @@ namespace DBat.AutoArchive
             // Blocks until the dialog closes. The presenter has already filled the view by this
             // point.
             archiveView.ShowDialog(window);
+            // Closed dialogs keep their windows until disposed.
+            archiveView.Dispose();
+            (archiveConfirmView as System.IDisposable)?.Dispose();
+            (archiveProgressView as System.IDisposable)?.Dispose();
         }
     }
 }
